@@ -99,7 +99,9 @@ namespace Talrilia.IxriTix.Email
 			{
 				client.UseDefaultCredentials = true;
 			}
-			client.ServicePoint.MaxIdleTime = 1000;
+			// Mono does not implement SmtpClient.ServicePoint; the send goes on without the setting there.
+			try { client.ServicePoint.MaxIdleTime = 1000; }
+			catch (NotImplementedException) { }
 
 			// Send the message
 			try
