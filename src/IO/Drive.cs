@@ -23,7 +23,7 @@ namespace Talrilia.IxriTix.IO
 			}
 			if (string.IsNullOrEmpty(newFileName))
 			{
-				throw new SolnovanInvalidParameterException("newFileName", filePath, Environment.StackTrace);
+				throw new SolnovanInvalidParameterException("newFileName", newFileName, Environment.StackTrace);
 			}
 
 			FileInfo fi = new FileInfo(filePath);

@@ -24,5 +24,15 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Contains("data " + marker, trace);
 			Assert.DoesNotContain("untraced " + marker, trace);
 		}
+
+		[Fact]
+		public void SolnovanFaultExceptionKeepsAndTracesItsReason()
+		{
+			string reason = "fault " + Guid.NewGuid();
+			DeveloperTrace.EnableTraceExceptions = true;
+			try { Assert.Equal(reason, new SolnovanFaultException(reason).Reason); }
+			finally { DeveloperTrace.EnableTraceExceptions = false; }
+			Assert.Contains("<data>" + reason + "</data>", File.ReadAllText(DeveloperTrace.GetCurrentFilePath()));
+		}
 	}
 }
