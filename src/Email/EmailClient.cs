@@ -97,7 +97,9 @@ namespace Talrilia.IxriTix.Email
 			}
 			else 
 			{
-				client.UseDefaultCredentials = true;
+				// Mono does not implement SmtpClient.UseDefaultCredentials; the send goes on without the setting there.
+				try { client.UseDefaultCredentials = true; }
+				catch (NotImplementedException) { }
 			}
 			// Mono does not implement SmtpClient.ServicePoint; the send goes on without the setting there.
 			try { client.ServicePoint.MaxIdleTime = 1000; }

@@ -21,7 +21,7 @@ namespace Talrilia.IxriTix.Tests
 		/// with a plain listener on localhost.
 		/// </summary>
 		[Fact]
-		public void SendMailMessageDeliversSubjectAttachmentAndCredentials()
+		public void SendMailMessageDeliversSubjectAttachmentAndCredentialsWhenGiven()
 		{
 			string attachment = Path.Combine(Path.GetTempPath(), "ixritix-attachment.txt");
 			File.WriteAllText(attachment, "attached text");
@@ -38,6 +38,13 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Contains("Subject: Monthly report", received);
 			Assert.Contains("filename=ixritix-attachment.txt", received);
 			Assert.Contains(Convert.ToBase64String(Encoding.ASCII.GetBytes("attached text")), received);
+
+			dialogue = Task.Run(() => RecordSmtpDialogue(listener));
+			EmailClient.SendMailMessage("to@example.org", null, "from@example.org", null, null, null, null,
+				"localhost", port, "Open relay", "plain body", null, null, null);
+			received = dialogue.Result;
+			Assert.Contains("Subject: Open relay", received);
+			Assert.DoesNotContain("AUTH", received);
 
 			Assert.Throws<SolnovanException>(() => EmailClient.SendMailMessage("to@example.org", null, "from@example.org", null, "user", "secret", null,
 				"localhost", port, "Missing", "body", attachment + ".missing", null, null));
