@@ -380,16 +380,16 @@ namespace Talrilia.IxriTix.CustomCollections
 			string itemTypeString = null;
 			try { itemTypeString = (string) XmlSerialize.ReadPropertyAttribute( xmlNode, "ItemType", typeof(string) ); }
 			catch { throw new SolnovanException( "Error reading property attribute value", "ItemType", Environment.StackTrace ); }
-			// Type.GetType returns null when the type cannot be resolved; the comparison below
-			// then fails.
+			// Type.GetType returns null when the type cannot be resolved; the check below then
+			// refuses the node.
 			Type objectType = Type.GetType( itemTypeString );
 
 			// A collection built without an item type adopts the stored one; otherwise the stored
 			// type has to match exactly.
 			if( _itemType == null )
 				_itemType = objectType;
-			if( !_itemType.Equals( objectType ) )
-				throw new SolnovanException( "Incompatible item types", objectType.GetType().Name, Environment.StackTrace );
+			if( objectType == null || !_itemType.Equals( objectType ) )
+				throw new SolnovanException( "Incompatible item types", itemTypeString, Environment.StackTrace );
 
 			// Get the unique items flag
 			try { _uniqueItems = (bool) XmlSerialize.ReadPropertyAttribute( xmlNode, "UniqueItems", typeof(bool) ); }

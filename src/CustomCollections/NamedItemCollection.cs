@@ -118,7 +118,7 @@ namespace Talrilia.IxriTix.CustomCollections
 		}
 
 		 // Restrict the non-named Add method
-		private void Add( object item )
+		public new void Add( object item )
 		{
 			// This hides the base Add only when called through this type; a call made through an
 			// ItemCollection reference still reaches the base Add, which adds no name.
@@ -147,7 +147,7 @@ namespace Talrilia.IxriTix.CustomCollections
 		}
 
 		// Restrict the non-named Insert method
-		private void Insert( int index, object item )
+		public new void Insert( int index, object item )
 		{
 			// The same hiding as Add: only calls made through this type are blocked.
 			throw new SolnovanException( "Function not available for this class", Environment.StackTrace );
@@ -200,8 +200,12 @@ namespace Talrilia.IxriTix.CustomCollections
 			if ( o == null )
 				return false;
 
-			// Remove the item
-			return Remove( o );
+			// Remove the item and the name at the name's own index; the same item may also be
+			// stored under an earlier name.
+			int index = IndexOf( itemName );
+			RemoveAt( index );
+			_itemNames.RemoveAt( index );
+			return true;
 		}
 
 		/// <summary>
@@ -231,7 +235,7 @@ namespace Talrilia.IxriTix.CustomCollections
 		}
 
 		// Restrict use of ItemCollection's CopyFrom collection
-		private void CopyFrom( ItemCollection itemCollection )
+		public new void CopyFrom( ItemCollection itemCollection )
 		{
 			// Blocked because copying without names would break the parallel name list.
 			throw new SolnovanException( "Function not available for this class", Environment.StackTrace );

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Xml;
 using Talrilia.IxriTix.CustomCollections;
 using Talrilia.IxriTix.Exceptions;
 using Talrilia.IxriTix.Serialize;
@@ -60,6 +61,16 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Equal("Two", pair.Name);
 			Assert.Equal("second", pair.Data);
 			Assert.Throws<SolnovanException>(() => named.Add("other", "two"));
+
+			Assert.Throws<SolnovanException>(() => named.Add("unnamed"));
+			Assert.Throws<SolnovanException>(() => named.Insert(0, "unnamed"));
+			Assert.Equal(named.Count, named.GetItemNames().Length);
+
+			NamedItemCollection shared = new NamedItemCollection();
+			shared.Add("same", "First");
+			shared.Add("same", "Second");
+			Assert.True(shared.Remove("Second"));
+			Assert.Equal(new[] { "First" }, shared.GetItemNames());
 		}
 
 		[Fact]
@@ -95,6 +106,12 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Equal(new[] { "padded" }, stringsBack.GetAsStringArray());
 
 			Assert.Throws<SolnovanException>(() => XmlSerialize.ToXml(new ItemCollection()));
+
+			XmlNode numbersNode = XmlSerialize.ToXmlNode(numbers);
+			SolnovanException mismatch = Assert.Throws<SolnovanException>(() => new ItemCollection(typeof(string)).Deserialize(numbersNode));
+			Assert.Equal(typeof(int).AssemblyQualifiedName, mismatch.ExceptionData);
+			numbersNode.Attributes["ItemType"].Value = "No.Such.Type, NoSuchAssembly";
+			Assert.Throws<SolnovanException>(() => new ItemCollection().Deserialize(numbersNode));
 		}
 	}
 }
