@@ -125,7 +125,7 @@ namespace Talrilia.IxriTix.Serialize
 		public override bool Equals(object obj)
 		{
 			if (obj == null)
-			{ throw new SolnovanInvalidParameterException("obj", null, Environment.StackTrace); }
+			{ return false; }
 
 			// Performance optimization
 			if (Object.ReferenceEquals(this, obj))
@@ -164,11 +164,18 @@ namespace Talrilia.IxriTix.Serialize
 		}
 
 		/// <summary>
-		/// BaseMethod -- Virtual
+		/// Method combines the property value hash codes, so instances that <see cref="Equals"/> finds equal hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			int hashCode = GetType().GetHashCode();
+			foreach (PropertyInfo propertyInfo in GetType().GetProperties())
+			{
+				object propertyObj = propertyInfo.GetValue(this, null);
+				if (propertyObj != null)
+				{ hashCode ^= propertyObj.GetHashCode(); }
+			}
+			return hashCode;
 		}
 
 		/// <summary>

@@ -29,18 +29,18 @@ namespace Talrilia.IxriTix.Serialize
 			
 			foreach(PropertyInfo p in pa)
 			{
-				val = null;
-				try
+				if(p.CanRead && p.GetIndexParameters().Length == 0)
 				{
-					val = p.GetValue(this, null);
-				}
-				catch(Exception e)
-				{
-					throw new SolnovanException("Error reading property value", p.Name, e);
-				}
+					val = null;
+					try
+					{
+						val = p.GetValue(this, null);
+					}
+					catch(Exception e)
+					{
+						throw new SolnovanException("Error reading property value", p.Name, e);
+					}
 
-				if(p.CanRead)
-				{
 					if(typeof(IXmlSerialize).IsAssignableFrom(p.PropertyType))
 					{
 						newNode = null;

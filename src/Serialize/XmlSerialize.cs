@@ -240,7 +240,7 @@ namespace Talrilia.IxriTix.Serialize
 			object obj = null;
 			try
 			{
-				obj = Deserialize(xmlDoc.ChildNodes[0]);
+				obj = Deserialize(xmlDoc.DocumentElement);
 			}
 			catch
 			{
@@ -308,7 +308,7 @@ namespace Talrilia.IxriTix.Serialize
 			{
 				dir = string.Empty;
 			}
-			if(string.IsNullOrEmpty(dir) || string.Compare(dir, Environment.CurrentDirectory, true) == 0)
+			if(string.IsNullOrEmpty(dir) || (string.Compare(dir, Environment.CurrentDirectory, true) == 0 && !Path.IsPathRooted(fileName)))
 			{
 				fileName = string.Format("{0}\\{1}", Session.CurrentSession.ApplicationSettingsFolder, fileName);
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using Talrilia.CALLAREL_GeneralSupport;
@@ -19,6 +20,8 @@ namespace Talrilia.IxriTix.Tests
 	{
 		public TraceLogFrequency Frequency { get; set; }
 		public EmailServerProperties Server { get; set; }
+		public string Password { set { } }
+		public string this[int index] { get { return Server.SmtpHost; } }
 	}
 
 	public class SerializeTests
@@ -66,6 +69,7 @@ namespace Talrilia.IxriTix.Tests
 
 			ServiceSettings copy = (ServiceSettings)ObjectProperties.DuplicateObjectProperties(settings);
 			Assert.Equal(settings, copy);
+			Assert.Single(new HashSet<ServiceSettings> { settings, loaded, copy });
 			copy.Mail.SmtpPort = 2525;
 			Assert.NotEqual(settings, copy);
 		}
