@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Talrilia.IxriTix.CustomConvert;
 using Talrilia.IxriTix.Support.Classes;
 using Xunit;
@@ -60,6 +61,10 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Equal("Every hour", hourly.ToString());
 			Assert.True(hourly.Equals(new EnumItem(TraceLogFrequency.Hourly)));
 			Assert.False(hourly.Equals(new EnumItem(TraceLogFrequency.Daily)));
+
+			Assert.Equal("Hourly", new EnumItem(TraceLogFrequency.Hourly).ToString());
+			Assert.True(hourly.Equals((object)TraceLogFrequency.Hourly));
+			Assert.Single(new HashSet<EnumItem> { hourly, new EnumItem(TraceLogFrequency.Hourly) });
 		}
 	}
 }

@@ -59,7 +59,7 @@ namespace Talrilia.IxriTix.Support.Classes
 				throw new SolnovanInvalidParameterException("enumValue", null, System.Environment.StackTrace);
 			}
 			_enumValue=enumValue;
-			_description=string.Empty;
+			_description=enumValue.ToString();
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace Talrilia.IxriTix.Support.Classes
 		/// <returns>string name of the enum value</returns>
 		public override string ToString()
 		{
-			// An item built without a description displays as an empty string.
+			// An item built without a description displays the enum value's name.
 			return _description;
 		}
 
@@ -84,7 +84,7 @@ namespace Talrilia.IxriTix.Support.Classes
 			// check if equal
 			if(base.Equals(obj)) return true;
 			// check for the same object
-			if(obj.GetType()==_enumValue.GetType()) return (obj==_enumValue);
+			if(obj.GetType()==_enumValue.GetType()) return _enumValue.Equals(obj);
 			// check for equivalent value
 			if(obj.GetType()==typeof(EnumItem) && _enumValue.Equals(((EnumItem)obj).EnumValue)) return true;
 			return false;
@@ -96,9 +96,8 @@ namespace Talrilia.IxriTix.Support.Classes
 		/// <returns>object hashcode</returns>
 		public override int GetHashCode()
 		{
-			// Uses the reference hash, so items that compare equal by value can hash differently
-			// in dictionaries.
-			return base.GetHashCode();
+			// Uses the enum value's hash, so items that compare equal by value hash alike.
+			return _enumValue.GetHashCode();
 		}
 	}
 }
