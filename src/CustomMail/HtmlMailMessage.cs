@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Net;
 using System.Text;
 using System.Net.Mail;
 using Talrilia.IxriTix.Exceptions;
@@ -69,10 +70,10 @@ namespace Talrilia.IxriTix.CustomMail
 
 			_htmlContentBuilder.Append(text);
 
-			if (bold)
-			{ _htmlContentBuilder.Append(@"</b>"); }
 			if (italic)
 			{ _htmlContentBuilder.Append(@"</i>"); }
+			if (bold)
+			{ _htmlContentBuilder.Append(@"</b>"); }
 		}
 
 		public void WriteNewLine()
@@ -92,14 +93,14 @@ namespace Talrilia.IxriTix.CustomMail
 			_htmlContentBuilder.Append("<table class=\"custom\">");
 			_htmlContentBuilder.Append("<tr>");
 			foreach (DataColumn dataColumn in dataTable.Columns)
-			{ _htmlContentBuilder.Append(string.Format("<th>{0}</th>", dataColumn.ColumnName)); }
+			{ _htmlContentBuilder.Append(string.Format("<th>{0}</th>", WebUtility.HtmlEncode(dataColumn.ColumnName))); }
 			_htmlContentBuilder.Append("</tr>");
 
 			foreach (DataRow dataRow in dataTable.Rows)
 			{
 				_htmlContentBuilder.Append("<tr>");
 				foreach (DataColumn dataColumn in dataTable.Columns)
-				{ _htmlContentBuilder.Append(string.Format("<td>{0}</td>",SafeConvert.ToString(dataRow[dataColumn], string.Empty))); }
+				{ _htmlContentBuilder.Append(string.Format("<td>{0}</td>",WebUtility.HtmlEncode(SafeConvert.ToString(dataRow[dataColumn], string.Empty)))); }
 				_htmlContentBuilder.Append("</tr>");
 			}
 
@@ -121,6 +122,8 @@ namespace Talrilia.IxriTix.CustomMail
 			{ smtpClient.Send(this); }
 			catch (Exception ex)
 			{ throw new SolnovanException("Error sending email message", ex); }
+			finally
+			{ smtpClient.Dispose(); }
 		}
 	}
 }

@@ -68,6 +68,7 @@ namespace Talrilia.IxriTix.Email
 			{
 				if(!File.Exists(attachmentPath2))
 				{
+					message.Dispose();
 					throw new SolnovanException(string.Format("Invalid attachment path: {0}", attachmentPath2), Environment.StackTrace);
 				}
 
@@ -78,6 +79,7 @@ namespace Talrilia.IxriTix.Email
 			{
 				if(!File.Exists(attachmentPath3))
 				{
+					message.Dispose();
 					throw new SolnovanException(string.Format("Invalid attachment path: {0}", attachmentPath3), Environment.StackTrace);
 				}
 
@@ -114,10 +116,12 @@ namespace Talrilia.IxriTix.Email
 			{
 				throw new SolnovanException(string.Format("Error sending mail: {0}", e.Message), Environment.StackTrace);
 			}
-
-			// Clean up
-			message.Dispose();
-			client = null;
+			finally
+			{
+				// Clean up
+				message.Dispose();
+				client.Dispose();
+			}
 		}
 		#endregion
 	}

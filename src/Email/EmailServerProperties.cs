@@ -51,7 +51,7 @@ namespace Talrilia.IxriTix.Email
 		protected string _smtpAuthPassword = string.Empty;
 		protected string _smtpAuthDomain = string.Empty;
 		protected string _smtpHost = @"localhost";
-		protected int _smtpPort = 45;
+		protected int _smtpPort = 25;
 
 		#endregion
 		

@@ -67,7 +67,8 @@ namespace Talrilia.IxriTix.Tests
 					if (line.StartsWith("EHLO")) writer.WriteLine("250-localhost\r\n250 AUTH PLAIN");
 					else if (line.StartsWith("AUTH")) writer.WriteLine("235 OK");
 					else if (line == "DATA") writer.WriteLine("354 Go on");
-					else if (line == "QUIT") { writer.WriteLine("221 Bye"); break; }
+					// The client may close right after QUIT, without waiting for the reply.
+					else if (line == "QUIT") { try { writer.WriteLine("221 Bye"); } catch (IOException) { } break; }
 					else writer.WriteLine("250 OK");
 				}
 			}
@@ -75,13 +76,14 @@ namespace Talrilia.IxriTix.Tests
 		}
 
 		[Fact]
-		public void HtmlMailMessageSendsTextAndTable()
+		public void HtmlMailMessageAndDefaultServerPropertiesSendToPort25()
 		{
 			DataTable table = new DataTable();
 			table.Columns.Add("Name");
 			table.Columns.Add("Amount");
 			table.Rows.Add("Widget", "12");
 			table.Rows.Add("Gadget", DBNull.Value);
+			table.Rows.Add("<b>Tools</b> & parts", "3");
 
 			HtmlMailMessage message = new HtmlMailMessage();
 			message.From = new System.Net.Mail.MailAddress("from@example.org");
@@ -102,6 +104,12 @@ namespace Talrilia.IxriTix.Tests
 				string body = server.ReceivedEmail[0].MessageParts[0].BodyData;
 				Assert.Contains("Plain words<b>Bold words</b><br>", body);
 				Assert.Contains("<tr><td>Widget</td><td>12</td></tr><tr><td>Gadget</td><td></td></tr>", body);
+				Assert.Contains("<tr><td>&lt;b&gt;Tools&lt;/b&gt; &amp; parts</td><td>3</td></tr>", body);
+
+				EmailServerProperties defaults = new EmailServerProperties();
+				EmailClient.SendMailMessage("to@example.org", null, "from@example.org", null, null, null, null,
+					defaults.SmtpHost, defaults.SmtpPort, "Default port", "body", null, null, null);
+				Assert.Equal(2, server.ReceivedEmailCount);
 			}
 		}
 
