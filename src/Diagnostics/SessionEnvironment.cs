@@ -43,17 +43,18 @@ namespace Talrilia.IxriTix.Diagnostics
 		/// <returns>image of the desktop</returns>
 		public static Image CaptureDesktopImage()
 		{
-			// Sums the screen extents: width adds each screen's Right when X > 0, otherwise Right
-			// - X.
+			// Takes the extent of all screens together: from the smallest left and top edges to the
+			// largest right and bottom edges.
 			int x = 0, y = 0, width=0, height=0;
 			// get dimensions of window s
 			foreach(Screen screen in Screen.AllScreens)
 			{
-				if(screen.Bounds.X<x) x=-(screen.Bounds.X);
-				if(screen.Bounds.Y<y) y=-(screen.Bounds.Y);
-				if(screen.Bounds.X>0) width+=screen.Bounds.Right; else width+=screen.Bounds.Right-screen.Bounds.X;
-				if(screen.Bounds.Y>0) height += screen.Bounds.Bottom; else height+= screen.Bounds.Bottom-screen.Bounds.Y;
+				if(screen.Bounds.X<x) x=screen.Bounds.X;
+				if(screen.Bounds.Y<y) y=screen.Bounds.Y;
+				if(screen.Bounds.Right>width) width=screen.Bounds.Right;
+				if(screen.Bounds.Bottom>height) height=screen.Bounds.Bottom;
 			}
+			width-=x; height-=y;
 
 			// create screen capture
 			int displayWidth = SystemInformation.VirtualScreen.Width;
@@ -82,7 +83,10 @@ namespace Talrilia.IxriTix.Diagnostics
 			Graphics g = Graphics.FromImage(screenBits);
 			g.CopyFromScreen(virtualScreenBounds.Location, Point.Empty, virtualScreenBounds.Size);
 			// The result is a new bitmap, so the caller owns it and must dispose it.
-			return new Bitmap((Image)screenBits,sizeProportionate);
+			Bitmap desktopImage = new Bitmap((Image)screenBits,sizeProportionate);
+			g.Dispose();
+			screenBits.Dispose();
+			return desktopImage;
 		}
 		/// <summary>
 		/// Updates all properties of Session Environment

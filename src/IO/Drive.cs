@@ -150,6 +150,8 @@ namespace Talrilia.IxriTix.IO
 			}
 			catch(Exception e)
 			{
+				// Release the file; a close that fails again on the unwritten data is passed over
+				try { if(objStreamWriter != null) objStreamWriter.Close(); } catch { }
 				if(!muteExceptions)
 				{
 					throw new SolnovanException("Error writing data to file", e);
@@ -168,7 +170,7 @@ namespace Talrilia.IxriTix.IO
 			}
 	
 			string dirPath = Path.GetDirectoryName(filePath);
-			if(!Directory.Exists(dirPath))
+			if(!string.IsNullOrEmpty(dirPath) && !Directory.Exists(dirPath))
 			{
 				try
 				{

@@ -61,6 +61,7 @@ namespace Talrilia.IxriTix.Win32
 			//
 			// Determine if process was found
 			//
+			foreach( Process process in localProcesses ) process.Dispose();
 			return localProcesses.Length > 0;
 		}//eom
 
@@ -94,6 +95,7 @@ namespace Talrilia.IxriTix.Win32
 		{
 			// An empty or null machine name checks the local machine.
 			Process[] processes = GetProcesses( machineName );
+			foreach( Process process in processes ) process.Dispose();
 			return processes.Length > 0;
 		}//eom
 

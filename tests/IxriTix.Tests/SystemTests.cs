@@ -46,6 +46,11 @@ namespace Talrilia.IxriTix.Tests
 			string unreachable = Path.Combine(folder, "missing", "data.txt");
 			Assert.False(Drive.DataDump(unreachable, "data", true));
 			Assert.Throws<SolnovanException>(() => Drive.DataDump(unreachable, "data", false));
+
+			string bareName = Guid.NewGuid() + ".txt";
+			Drive.ForceCreateFile(bareName);
+			Assert.True(File.Exists(bareName));
+			File.Delete(bareName);
 		}
 
 		[Fact]
@@ -80,6 +85,7 @@ namespace Talrilia.IxriTix.Tests
 			Assert.Equal(sentence, SoftEncryption.Decrypt(encrypted));
 
 			Assert.Throws<SolnovanInvalidParameterException>(() => SoftEncryption.Encrypt(""));
+			Assert.Throws<SolnovanException>(() => SoftEncryption.Encrypt("\u0101"));
 			encrypted.SeedIndex = 128;
 			Assert.Throws<SolnovanException>(() => SoftEncryption.Decrypt(encrypted));
 		}

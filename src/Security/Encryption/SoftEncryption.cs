@@ -69,7 +69,7 @@ namespace Talrilia.IxriTix.Security.Encryption
 				encryptionRandomization.Initialize(32, 255);
 				
 				char nextChar = char.MinValue;
-				for (byte byteValue=0; byteValue<(byte)currentChar; byteValue++)
+				for (int charValue=0; charValue<currentChar; charValue++)
 				{ nextChar = (char)encryptionRandomization.Next(true); }
 				
 				encryptedValue += nextChar;
