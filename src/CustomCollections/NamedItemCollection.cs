@@ -192,17 +192,13 @@ namespace Talrilia.IxriTix.CustomCollections
 			if( string.IsNullOrEmpty( itemName ) )
 				throw new SolnovanInvalidParameterException( "itemName", itemName, Environment.StackTrace );
 
-			// Get the item by name (if index is available, it should be inserted into the remove function to avoid having to execute this
-			// lookup operation a second time.)
-			object o = GetItem( itemName );
-			// A stored item can never be null, because Add refuses null, so null here always means
-			// the name was not found.
-			if ( o == null )
+			// Get the item's index by name, so the lookup runs once
+			int index = IndexOf( itemName );
+			if ( index < 0 )
 				return false;
 
 			// Remove the item and the name at the name's own index; the same item may also be
 			// stored under an earlier name.
-			int index = IndexOf( itemName );
 			RemoveAt( index );
 			_itemNames.RemoveAt( index );
 			return true;
