@@ -15,7 +15,7 @@ namespace Talrilia.IxriTix.Diagnostics
 	public class DeveloperTrace
 	{
 		/// <summary> static trace setup instance </summary>
-		private static DeveloperTrace _global_Instance = new DeveloperTrace();
+		private static DeveloperTrace _globalInstance = new DeveloperTrace();
 		/// <summary> Quick Mutex object for synchronizing resources </summary>
 		private static readonly Object _mutex = new Object();
 
@@ -35,8 +35,8 @@ namespace Talrilia.IxriTix.Diagnostics
 		{
 			// Reads and writes go to the one static instance without taking the lock, so every
 			// caller in the process shares these flags.
-			get { return _global_Instance._enableTraceNotifications; }
-			set { _global_Instance._enableTraceNotifications = value; }
+			get { return _globalInstance._enableTraceNotifications; }
+			set { _globalInstance._enableTraceNotifications = value; }
 		}
 
 		/// <summary>
@@ -44,8 +44,8 @@ namespace Talrilia.IxriTix.Diagnostics
 		/// </summary>
 		public static bool EnableTraceLogMessages
 		{
-			get { return _global_Instance._enableTraceLogMessages; }
-			set { _global_Instance._enableTraceLogMessages = value; }
+			get { return _globalInstance._enableTraceLogMessages; }
+			set { _globalInstance._enableTraceLogMessages = value; }
 		}
 
 		/// <summary>
@@ -53,8 +53,8 @@ namespace Talrilia.IxriTix.Diagnostics
 		/// </summary>
 		public static bool EnableTraceExceptions
 		{
-			get { return _global_Instance._enableTraceExceptions; }
-			set { _global_Instance._enableTraceExceptions = value; }
+			get { return _globalInstance._enableTraceExceptions; }
+			set { _globalInstance._enableTraceExceptions = value; }
 		}
 
 		/// <summary>
@@ -62,8 +62,8 @@ namespace Talrilia.IxriTix.Diagnostics
 		/// </summary>
 		public static TraceLogFrequency TraceLogFrequency
 		{
-			get { return _global_Instance._traceLogFrequency; }
-			set { _global_Instance._traceLogFrequency = value; }
+			get { return _globalInstance._traceLogFrequency; }
+			set { _globalInstance._traceLogFrequency = value; }
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace Talrilia.IxriTix.Diagnostics
 			// and two writers at once would corrupt it.
 			lock (_mutex)
 			{
-				_global_Instance.TraceMessage(DeveloperTraceType.Notification, message, data,System.Environment.StackTrace);
+				_globalInstance.TraceMessage(DeveloperTraceType.Notification, message, data,System.Environment.StackTrace);
 			}
 		}
 
@@ -129,8 +129,7 @@ namespace Talrilia.IxriTix.Diagnostics
 		{
 			// The daily name ends in the date stamp alone, so all entries of one day share one
 			// file per process.
-			string filePath =  string.Format("{0}\\TRACE\\{1}_DEVTRACE_{2}.xml", Talrilia.CALLAREL_GeneralSupport.Session.CurrentSession.ApplicationOutputFolder, Talrilia.CALLAREL_GeneralSupport.Session.CurrentSession.ExecutingProcessName,DateTimeSupport.GenerateTimestamp(DateTime.Now,true));
-			return filePath;
+			return string.Format("{0}\\TRACE\\{1}_DEVTRACE_{2}.xml", Session.CurrentSession.ApplicationOutputFolder, Session.CurrentSession.ExecutingProcessName,DateTimeSupport.GenerateTimestamp(DateTime.Now,true));
 		}
 
 		/// <summary>
@@ -141,8 +140,7 @@ namespace Talrilia.IxriTix.Diagnostics
 		{
 			// The hourly name appends the two digit hour and "00" to the date stamp, so 9 AM gives
 			// "...{date}0900.xml".
-			string filePath =  string.Format("{0}\\TRACE\\{1}_DEVTRACE_{2}{3}00.xml", Talrilia.CALLAREL_GeneralSupport.Session.CurrentSession.ApplicationOutputFolder, Talrilia.CALLAREL_GeneralSupport.Session.CurrentSession.ExecutingProcessName,DateTimeSupport.GenerateTimestamp(DateTime.Now,true), StringSupport.AddLeadingZero(DateTime.Now.Hour));
-			return filePath;
+			return string.Format("{0}\\TRACE\\{1}_DEVTRACE_{2}{3}00.xml", Session.CurrentSession.ApplicationOutputFolder, Session.CurrentSession.ExecutingProcessName,DateTimeSupport.GenerateTimestamp(DateTime.Now,true), StringSupport.AddLeadingZero(DateTime.Now.Hour));
 		}
 
 		/// <summary>
@@ -157,7 +155,7 @@ namespace Talrilia.IxriTix.Diagnostics
 			{
 		        // Log messages carry no data and an empty stack trace, so no stackEntry elements
 		        // are written for them.
-		        _global_Instance.TraceMessage(DeveloperTraceType.LogMessage, message, null,"");
+		        _globalInstance.TraceMessage(DeveloperTraceType.LogMessage, message, null,"");
 			}
 		}
 
@@ -173,7 +171,7 @@ namespace Talrilia.IxriTix.Diagnostics
 			{
 				// Exceptions are traced only when they are SolnovanException instances, whose own
 				// call stack is recorded in place of the current one.
-				_global_Instance.TraceMessage(DeveloperTraceType.Exception, exception.Message, exception.ExceptionData, exception.CallStack);
+				_globalInstance.TraceMessage(DeveloperTraceType.Exception, exception.Message, exception.ExceptionData, exception.CallStack);
 			}
 		}
 
@@ -271,7 +269,7 @@ namespace Talrilia.IxriTix.Diagnostics
 				xmlTextWriter.Flush();
 				// Re-writes the root closing tag that the seek overwrote, so the file stays
 				// well-formed XML after each append.
-				streamWriter.Write(string.Format("{0}{1}","\r\n", "</traceDoc>"));
+				streamWriter.Write(string.Format("{0}{1}", FileSupport.CRLF, "</traceDoc>"));
 				streamWriter.Flush();
 				streamWriter.Close();
 			}
@@ -307,7 +305,7 @@ namespace Talrilia.IxriTix.Diagnostics
 				stackTrace = stackTrace.Remove(0,index+2);
 			}
 			xmlTextWriter.WriteStartElement("stackEntry");
-			xmlTextWriter.WriteString(stackTrace.Substring(0, stackTrace.Length));
+			xmlTextWriter.WriteString(stackTrace);
 			xmlTextWriter.WriteEndElement();
 		}
 	}
