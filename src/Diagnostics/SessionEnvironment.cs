@@ -61,29 +61,29 @@ namespace Talrilia.IxriTix.Diagnostics
 			int displayHeight = SystemInformation.VirtualScreen.Height;
 			Size maxWindowSize = new Size(displayWidth, displayHeight);
 			Size sizeProportionate=new Size();
-			float percentage=1.0F;
+			float scaleFactor=1.0F;
 			// The scale factor comes from width if it overflows, otherwise from height. A width of
 			// 3840 on a virtual width of 1920 gives 2.0, halving both sides.
 			if(width > displayWidth)
 			{
-				percentage = (((float)width) / ((float)displayWidth));
+				scaleFactor = (float)width / displayWidth;
 			} 
 			else if (height > displayHeight)
 			{
-				percentage = (((float)height) / ((float)displayHeight));
+				scaleFactor = (float)height / displayHeight;
 			}
-			sizeProportionate.Width = Convert.ToInt32(width / percentage);
-			sizeProportionate.Height = Convert.ToInt32(height / percentage);
+			sizeProportionate.Width = Convert.ToInt32(width / scaleFactor);
+			sizeProportionate.Height = Convert.ToInt32(height / scaleFactor);
 
 			// Represents any representative rectanglular area of the virtual screen that is available to all running applications	
-			Rectangle virtualScreenBounds = new Rectangle (System.Windows.Forms.SystemInformation.VirtualScreen.Location,System.Windows.Forms.SystemInformation.VirtualScreen.Size);
+			Rectangle virtualScreenBounds = SystemInformation.VirtualScreen;
 			// The full virtual screen, including negative origins, is copied before resizing to
 			// the proportionate size.
 			Bitmap screenBits = new Bitmap( virtualScreenBounds.Width, virtualScreenBounds.Height);
 			Graphics g = Graphics.FromImage(screenBits);
 			g.CopyFromScreen(virtualScreenBounds.Location, Point.Empty, virtualScreenBounds.Size);
 			// The result is a new bitmap, so the caller owns it and must dispose it.
-			Bitmap desktopImage = new Bitmap((Image)screenBits,sizeProportionate);
+			Bitmap desktopImage = new Bitmap(screenBits,sizeProportionate);
 			g.Dispose();
 			screenBits.Dispose();
 			return desktopImage;
