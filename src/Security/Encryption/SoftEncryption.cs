@@ -102,14 +102,14 @@ namespace Talrilia.IxriTix.Security.Encryption
 			string returnValue = string.Empty;
 			foreach (char currentChar in encryptionValue.EncryptedString)
 			{
-				// Each new character is designated by an ordered bit set which is randomized within a single character encryption.
+				// Each character value is the number of draws that it takes to reach its encrypted character.
 				decryptionRandomization.Initialize(32, 255);
 				
-				byte bitPosition = 1;
-				while (currentChar != (ushort)decryptionRandomization.Next(true))
-				{ bitPosition++; }
+				byte charValue = 1;
+				while (currentChar != decryptionRandomization.Next(true))
+				{ charValue++; }
 				
-				char decryptedChar = (char)bitPosition;
+				char decryptedChar = (char)charValue;
 	
 				returnValue += decryptedChar;
 			}
