@@ -131,7 +131,7 @@ namespace Talrilia.IxriTix.Processing
 			}
 
 			//
-			// Verify running state (as const)
+			// Verify running state
 			//
 			if( startWait > 0 )
 			{

@@ -62,7 +62,7 @@ namespace Talrilia.IxriTix.Serialize
 		{
 			if(objectType == null)
 			{
-				throw new SolnovanInvalidParameterException(InfoAttributeObjectType, null, Environment.StackTrace);
+				throw new SolnovanInvalidParameterException("objectType", null, Environment.StackTrace);
 			}
 			
 			try
